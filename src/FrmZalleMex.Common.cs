@@ -1,0 +1,35 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace Obsalin
+{
+    public partial class FrmZalleMex : FrmWithCallBack
+    {
+        async void ReloadData()
+        {
+            int Step = 0;
+            try
+            {
+                Invoke(new Action(delegate
+                {
+                    try
+                    {
+                        Step = 0;
+                        webview.Reload();
+                    }
+                    catch (Exception ex)
+                    {
+                        AddLog(string.Format("Step {0}: Error reloading Card ({1}).", Step, ex.Message), "Script");
+                    }
+                    while (System.IO.File.Exists("./Lead.txt"))
+                        Thread.Yield();
+                }));
+            }
+            catch (Exception ex)
+            {
+                AddLog(string.Format("Step {0}: Error delete Lead Source ({1}).", Step, ex.Message), "Script", true);
+            }
+        }
+    }
+}

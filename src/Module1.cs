@@ -1,0 +1,27 @@
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Reflection;
+using System.CodeDom.Compiler;
+using System.Windows;
+
+internal class Module1
+{
+	public static string DecodeText(string text, int key)
+	{
+		// Calls from other assemblies get null.
+		if (Assembly.GetExecutingAssembly().FullName != Assembly.GetCallingAssembly().FullName)
+		{
+			return null;
+		}
+		StringBuilder result = new StringBuilder();
+		string source = text;
+		for (int index = 0; index < source.Length; index++)
+		{
+			char current = source[index];
+			// XOR with the same key reverses itself; the cast keeps the low 16 bits.
+			result.Append((char)(current ^ key));
+		}
+		return result.ToString();
+	}
+}
