@@ -34,6 +34,19 @@ namespace Obsalin
         public int JmlIgnored { get; set; }
         public System.DateTime LastUpdate { get; set; }
 
+        public string LoginName { get; set; }
+        public string PathMain { get; set; }
+        public string LastCustomer { get; set; }
+        public ScrapingStep ScrapingStep { get; set; }
+        public int ToolId { get; set; }
+        public int MenuId { get; set; }
+        public int Id { get; set; }
+        public int SessionId { get; set; }
+
+        public AppSession()
+        {
+        }
+
         /// <summary>
         /// Strings start empty rather than null, and every list starts empty, so callers can read
         /// or append before any run. Page and ScrollKe start at 1.

@@ -1,5 +1,4 @@
 using Obsalin.Shared;
-using Serenity;
 using Microsoft.Web.WebView2.Core;
 using AngleSharp.Dom;
 using Newtonsoft.Json;

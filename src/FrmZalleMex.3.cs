@@ -6,16 +6,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Obsalin.Shared.Config;
-using Obsalin.Shared.Utility;
 using WebView2.DevTools.Dom;
+using HtmlElement = WebView2.DevTools.Dom.HtmlElement;
 
 namespace Obsalin
 {
     public partial class FrmZalleMex : FrmWithCallBack
     {
-        public string ToolName;
-        AxLog Log;
-        AxScrape Result;
         public void ShowWaiting(int inSecond)
         {
             // Invoke lets worker threads update the button. The call blocks until the UI thread
@@ -148,7 +145,7 @@ namespace Obsalin
             {
                 // The call returns once the script's top-level code finishes. The timers at 0, 500
                 // and 2000 ms fire afterwards, so completion here does not mean scrolling is done.
-                await WebView.CoreWebView2.ExecuteScriptAsync(buyurl);
+                await Browser.WebView.CoreWebView2.ExecuteScriptAsync(buyurl);
             }
             catch(Exception E){ Log.AddData("Error scroll.", E.Message); }
         }
@@ -173,7 +170,7 @@ namespace Obsalin
 
             // This takes only the first div in the document, and the list holds its direct child
             // nodes, not every div. If the page has no div, divs is null and ChildNodes throws.
-            divs = await Document.QuerySelectorAsync("div");
+            divs = await Driver.QuerySelectorAsync("div");
 
 
             return divs.ChildNodes.ToList();
@@ -279,7 +276,7 @@ waitForElementAndClick();
             // The script's timing allows at most two attempts. The first attempt schedules a retry
             // because about 0 ms < TIMEOUT (5000). The retry runs after INTERVAL (10000), when the
             // elapsed time is already over 5000, so it stops there.
-            await WebView.CoreWebView2.ExecuteScriptAsync(buyurl);
+            await Browser.WebView.CoreWebView2.ExecuteScriptAsync(buyurl);
         }
 
         protected override void Dispose(bool disposing)

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using AngleSharp.Dom;
 using AngleSharp.Html.Dom;
 using Obsalin.Entity;
-using Obsalin.Models;
 using Sunny.UI;
 using WebView2.DevTools.Dom;
 using Action = System.Action;

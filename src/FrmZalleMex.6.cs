@@ -3,13 +3,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using Sunny.UI;
 using WebView2.DevTools.Dom;
-using Z.ExtensionMethods;
 
 namespace Obsalin
 {
     public partial class FrmZalleMex : FrmWithCallBack
     {
-        private async Task StartScrape()
+        private async Task Scrape()
         {
             int index = 0;
             try
@@ -85,7 +84,7 @@ namespace Obsalin
                 if (count > 0)
                 {
                     index = 15;
-                    await GetList();
+                    await GetProductsCurrentPage();
                     if (!Session.IsProcessing) return;
 
                     index = 16;

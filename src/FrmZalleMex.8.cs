@@ -8,7 +8,7 @@ namespace Obsalin
 {
     public partial class FrmZalleMex : FrmWithCallBack
     {
-		private async void BtnProses_Click(object sender, EventArgs e)
+		private async void StartScrape()
 		{
 			int stage = 0;
 			try
@@ -22,6 +22,9 @@ namespace Obsalin
 
 				stage = 2;
 				BtnProses.Enabled = false;
+				if (LimitResults.Text == "")
+					LimitResults.Text = "500";
+
 				stage = 3;
 				Session.Category = Category.Text;
 				Session.Country = Country.Text;
@@ -36,9 +39,6 @@ namespace Obsalin
 				Log.ClearData();
 				Result.ClearData();
 				Session.Targets.Clear();
-
-				if (LimitResults.Text == "")
-					LimitResults.Text = "500";
 
 				Session.SearchKeyword = "";
 				Session.Category = Category.Text;
@@ -79,6 +79,7 @@ namespace Obsalin
 
 				stage = 6;
 				await Browser.InitDriver();
+				BtnProses.Enabled = true;
 			}
 			catch (Exception ex)
 			{

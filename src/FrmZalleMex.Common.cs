@@ -16,7 +16,7 @@ namespace Obsalin
                     try
                     {
                         Step = 0;
-                        webview.Reload();
+                        Browser.WebView.Reload();
                     }
                     catch (Exception ex)
                     {

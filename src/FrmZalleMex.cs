@@ -12,7 +12,6 @@ using Newtonsoft.Json;
 using Obsalin.Contact;
 using Sunny.UI;
 using WebView2.DevTools.Dom;
-using Z.ExtensionMethods;
 
 namespace Obsalin
 {
@@ -21,7 +20,7 @@ namespace Obsalin
 	public partial class FrmZalleMex : FrmWithCallBack
 	{
 		public Account Account;
-		public object FrmMenu;
+		public dynamic FrmMenu;
 		public int ToolId = 687;
 		public string ToolCode = "Ẉਿ঺୾Ⴜ्ଃॸತᏚ";
 		public string ToolName = "ॖंד؃ऻᤄࠊ";
@@ -82,6 +81,13 @@ namespace Obsalin
 		public FrmZalleMex(Account account, object frmMenu)
 		{
 			InitializeComponent();
+			Account = account;
+			FrmMenu = frmMenu;
+			Session = new AppSession(ToolCode, ToolName, new AppSettings());
+			timerSaveSetting.Elapsed += (s, e) => SaveSession(true);
+			timerSaveToDb.Elapsed += OnTimerSaveToDb;
+			App.TranslateForms.Add(this);
+			TranslateForm();
 		}
 
 		private void BtnProses_Click(object sender, EventArgs e)
@@ -228,7 +234,9 @@ namespace Obsalin
 
 		async void OnDriverInitiated()
 		{
+			Driver = Browser.DevTools;
 			if (!IsDebug.Checked) await Driver.SetVisibleAsync(false);
+			InvokeOnUi();
 		}
 
 		void OnResponseFiltered(object sender, ObsalinEventArgs e)
@@ -297,17 +305,20 @@ namespace Obsalin
 			}
 		}
 
-		async void StartScrape()
+		public async void Start()
 		{
 			try
 			{
-				Session.IsProcessing = true;
 				await Task.Delay(250);
 
 				this.Log?.Stop();
 				Result?.Stop();
 
 				this.Log = new AxLog(Session.LoginName);
+				Result = new AxScrape(typeof(Results));
+				Result.OpenUrl += OnResultOpenUrl;
+				TabLogs.Controls.Add(Log);
+				TabResult.Controls.Add(Result);
 				ActiveCategory = GetActiveCategory(Session.Category);
 				Log.LogPath = Session.PathMain;
 				if (Session.Category == CategoryProduct.ProductListing || Session.Category == CategoryProduct.CreatedByMe)
@@ -323,6 +334,7 @@ namespace Obsalin
 				this.Log.Info("Empty Messages associated with the account have been found.");
 
 				SetupBrowser();
+				InitBrowserWhenReady();
 				if (IsLastSessionNotCompleted) BtnContinue.Enabled = true;
 				var dtCategory = await GetListCategory(Account);
 				Category.SetListAsync(dtCategory);
@@ -333,6 +345,100 @@ namespace Obsalin
 			{
 				AddLog(ex.Message, "緗緻締緫赈", false);
 			}
+		}
+
+		private CategoryProduct ActiveCategory;
+
+		private string GetCategoryId(string category)
+		{
+			return Category.Items.OfType<AccountList>().FirstOrDefault(x => x.Name == category)?.Id ?? "";
+		}
+
+		private CategoryProduct GetActiveCategory(string category)
+		{
+			string categoryId = GetCategoryId(category);
+			string countryCode = StringEx.SplitFirst(GetCountryId(Session.Country), Module1.SERT("胵", 248021129), false);
+			return new CategoryProduct()
+			{
+				Id = categoryId,
+				Name = category,
+				Url = countryCode + Module1.SERT("᷋", 882712036) + categoryId,
+				JsonPath = App.PathSessions + Account.Code + Account.Id + "-" + categoryId + ".json"
+			};
+		}
+
+		private Task<List<AccountList>> GetListCategory(Account account)
+		{
+			return App.MyObsaLin.ClientWeb.GetLists(account.Id);
+		}
+
+		private async void GetDataList()
+		{
+			SaveToList.Nodes.Clear();
+			foreach (var list in await GetListCategory(Account))
+				SaveToList.Nodes.Add(list.Id, list.Name);
+		}
+
+		private void GetAllTotal()
+		{
+			CountNewMessage = Result.Datas.Count;
+		}
+
+		private Task VisitPage(string url)
+		{
+			return Browser.NavigateAndWaitAsync(url, 30000);
+		}
+
+		private void ApplyFilterUrls()
+		{
+			Browser.Cfg.FilterUrls = Session.Cfg.FilterUrls;
+		}
+
+		private void HideWaitingIndicator()
+		{
+			Waiting.Visible = false;
+			TimerWaiting.Stop();
+		}
+
+		private async void RestoreSessionState()
+		{
+			try
+			{
+				var rows = JsonConvert.DeserializeObject<Merchant[]>(System.IO.File.ReadAllText(ActiveCategory.JsonPath));
+				Result.ClearData();
+				foreach (var m in rows)
+					Result.Gridview.Rows.Add(m.Mid, m.Name, m.Memberyear, m.MemberLevelIcon, m.ServicePeriodIcon, m.Categories, m.OfferCategoryPrice,
+						m.OfferPrice, m.OfferMoq, m.MainMoq, m.MainPrice, m.Link, m.Make, m.Image);
+				BtnContinue.Enabled = false;
+				Session.IsProcessing = true;
+				BtnProses.Text = ConfigSettings.Current.Stop;
+				timerSaveSetting.Enabled = true;
+				timerSaveToDb.Enabled = true;
+				await Browser.InitDriver();
+			}
+			catch (Exception ex)
+			{
+				AddLog(ex.Message, "Error");
+			}
+		}
+
+		private void ApplyStoppedState()
+		{
+			Session.IsProcessing = false;
+			timerSaveSetting.Enabled = false;
+			timerSaveToDb.Enabled = false;
+			Category.Enabled = true;
+			Country.Enabled = true;
+			LimitResults.Enabled = true;
+			SaveToList.Enabled = true;
+			BtnAddList.Enabled = true;
+			BtnRefreshList.Enabled = true;
+			BtnOtherOptions.Enabled = true;
+			BtnActions.Enabled = true;
+			BtnExportToExcel.Visible = Result.Datas.Count > 0;
+			BtnProses.Text = ConfigSettings.Current.Start;
+			BtnProses.Enabled = true;
+			BtnContinue.Enabled = IsLastSessionNotCompleted;
 		}
 
 		void StopScrape()
@@ -376,6 +482,7 @@ namespace Obsalin
 				await Driver.SetVisibleAsync(IsDebug.Checked);
 				if (Session.LastCustomer == rows.FirstOrDefault()?.Name)
 					System.Threading.Thread.Sleep(new Random().Next(900, 2500));
+				Session.LastCustomer = rows.FirstOrDefault()?.Name;
 
 				if (IsLastSessionNotCompleted)
 				{

@@ -7,6 +7,8 @@ using System.Windows;
 
 internal class Module1
 {
+	public static string SERT(string text, int key) => DecodeText(text, key);
+
 	public static string DecodeText(string text, int key)
 	{
 		// Calls from other assemblies get null.

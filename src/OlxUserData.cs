@@ -1,0 +1,6 @@
+namespace Obsalin
+{
+    public class OlxUserData
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obsalin
+{
+    public enum ScrapingStep
+    {
+        Finish
+    }
+}
