@@ -81,7 +81,7 @@ public static class Ui
     public static T Get<T>(object owner, string name)
         => (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
 
-    public static void Click(Control control)
+    public static void Click(object control)
         => control.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
 
     public static async Task Until(Func<bool> done, int seconds = 10)
@@ -91,7 +91,7 @@ public static class Ui
     }
 
     /// <summary>Acts on the next dialog of type T that opens, from inside its modal loop.</summary>
-    public static void OnDialog<T>(Action<T> act) where T : Form
+    public static IDisposable OnDialog<T>(Action<T> act) where T : Form
     {
         var timer = new System.Windows.Forms.Timer { Interval = 50 };
         timer.Tick += (s, e) =>
@@ -102,6 +102,7 @@ public static class Ui
             act(dialog);
         };
         timer.Start();
+        return timer;
     }
 
     public static string[] LogLines(FrmZalleMex form) => Get<AxLog>(form, "Log").Items.Cast<string>().ToArray();
