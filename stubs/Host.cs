@@ -182,6 +182,7 @@ namespace Obsalin
             Account account = ((dynamic)owner).Account;
             Size = new Size(320, 120);
             Controls.Add(ListName);
+            ActiveControl = ListName;
             btnOK.Click += (s, e) =>
             {
                 if (ListName.Text.Trim() == "") return;
