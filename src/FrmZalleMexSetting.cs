@@ -137,6 +137,9 @@ public partial class FrmZalleMexSetting : UIEditForm
 
 
 			num = 3;
+			// Every interval is converted before any is saved, so one that is not a number saves none.
+			foreach (var box in new[] { IntervalListMin, IntervalListMax, IntervalNextPageMin, IntervalNextPageMax, IntervalDetailMin, IntervalDetailMax })
+				Convert.ToInt32(box.Text);
 			Session.Cfg.IsSaveOnlyHasPhone = IsSaveOnlyHasPhone.Checked;
 			Session.Cfg.IntervalListMin = Convert.ToInt32(IntervalListMin.Text);
 			Session.Cfg.IntervalListMax = Convert.ToInt32(IntervalListMax.Text);
@@ -150,6 +153,8 @@ public partial class FrmZalleMexSetting : UIEditForm
 		catch (Exception ex)
 		{
 			App.Debug($"{num}: " + ex.Message, "App.LoadConfig");
+			DialogResult = DialogResult.None;
+			ShowWarningDialog(ex.Message);
 		}
 	}
 
@@ -202,7 +207,7 @@ public partial class FrmZalleMexSetting : UIEditForm
 		string text = "";
 		try
 		{
-			FilterPhoneInitial.Text = FilterPhoneInitial.Text.Replace(",", "");
+			FilterPhoneInitial.Text = FilterPhoneInitial.Text.Replace(" ", "");
 			Session.Cfg.FilterPhoneInitial = FilterPhoneInitial.Text;
 			if (!string.IsNullOrEmpty(PhoneFormat.Text) && !string.IsNullOrEmpty(FilterPhoneInitial.Text))
 			{

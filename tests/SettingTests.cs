@@ -1,5 +1,4 @@
-using System;
-using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Obsalin;
 using Sunny.UI;
@@ -56,9 +55,9 @@ public class SettingTests
         {
             var (form, cfg) = Open(new AppSettings());
             Ui.Get<UIComboBox>(form, "PhoneFormat").Text = "+{{62}} 8xx";
-            Box(form, "FilterPhoneInitial").Text = "81,2";
-            Assert.Equal("812", cfg.FilterPhoneInitial);
-            Assert.Equal("62812@x " + CT.Current.PhoneInitial, Ui.Get<Label>(form, "FilterPhoneInitialInfo").Text);
+            Box(form, "FilterPhoneInitial").Text = "81, 2";
+            Assert.Equal("81,2", cfg.FilterPhoneInitial);
+            Assert.Equal("6281@x,622@x " + CT.Current.PhoneInitial, Ui.Get<Label>(form, "FilterPhoneInitialInfo").Text);
 
             Ui.Get<CheckBox>(form, "IsSaveOnlyHasPhone").Checked = true;
             Assert.True(cfg.IsSaveOnlyHasPhone);
@@ -67,20 +66,20 @@ public class SettingTests
     }
 
     [Fact]
-    public void NonNumberInAnIntervalIsReportedThroughDebug()
+    public void NonNumberInAnIntervalIsShownAndKeepsTheDialogOpenWithNothingSaved()
     {
         Ui.Run(async () =>
         {
             var (form, cfg) = Open(new AppSettings());
+            Box(form, "IntervalListMin").Text = "4";
             Box(form, "IntervalNextPageMin").Text = "soon";
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(output);
-            try { form.AcceptButton.PerformClick(); }
-            finally { Console.SetOut(console); }
+            string warning = null;
+            Ui.OnDialog<UIEditForm>(d => { warning = d.Controls.OfType<Label>().Single().Text; d.Close(); });
+            form.AcceptButton.PerformClick();
 
-            Assert.Contains("[App.LoadConfig] 3: ", output.ToString());
-            Assert.Equal(1, cfg.IntervalNextPageMin);
+            Assert.False(string.IsNullOrEmpty(warning));
+            Assert.Equal(DialogResult.None, form.DialogResult);
+            Assert.Equal((1, 1), (cfg.IntervalListMin, cfg.IntervalNextPageMin));
             form.Close();
         });
     }

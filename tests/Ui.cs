@@ -90,13 +90,13 @@ public static class Ui
             if (DateTime.Now > end) throw new TimeoutException();
     }
 
-    /// <summary>Acts on the next dialog of type T that opens, from inside its modal loop.</summary>
+    /// <summary>Acts on the next dialog of exactly type T that opens, from inside its modal loop.</summary>
     public static IDisposable OnDialog<T>(Action<T> act) where T : Form
     {
         var timer = new System.Windows.Forms.Timer { Interval = 50 };
         timer.Tick += (s, e) =>
         {
-            var dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+            var dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f.GetType() == typeof(T));
             if (dialog == null) return;
             timer.Dispose();
             act(dialog);
