@@ -286,6 +286,8 @@ namespace Obsalin
 					DeleteFolderBeforeStart = false,
 					IsDebug = IsDebug.Checked
 				};
+				Driver?.DisposeAsync();
+				Browser?.DisposeBrowser();
 				Browser = new AxBrowser(cfg);
 				step = "2";
 				
@@ -313,6 +315,8 @@ namespace Obsalin
 
 				this.Log?.Stop();
 				Result?.Stop();
+				this.Log?.Dispose();
+				Result?.Dispose();
 
 				this.Log = new AxLog(Session.LoginName);
 				Result = new AxScrape(typeof(Results));

@@ -26,6 +26,12 @@ public class PluginTests
             var name = plugin.Name();
             Assert.StartsWith("acc", name);
             Assert.EndsWith("7", name);
+
+            await plugin.Start();
+            await Ui.Until(() => Ui.Get<AxBrowser>(form, "Browser") != browser && Ui.Get<AxBrowser>(form, "Browser").IsReady);
+            Assert.Equal(new Control[] { Ui.Get<AxBrowser>(form, "Browser").WebView }, Ui.Get<UISplitContainer>(form, "MainContainer").Panel1.Controls.Cast<Control>());
+            Assert.Equal(new Control[] { Ui.Get<AxLog>(form, "Log") }, Ui.Get<TabPage>(form, "TabLogs").Controls.Cast<Control>());
+            Assert.Equal(new Control[] { Ui.Get<AxScrape>(form, "Result") }, Ui.Get<TabPage>(form, "TabResult").Controls.Cast<Control>());
             Ui.Finish(plugin);
         });
     }
