@@ -83,6 +83,7 @@ public class ScrapeTests
             var start = Ui.Get<UIButton>(form, "BtnProses");
             Check(form, 0);
             Ui.Click(start);
+            Assert.Equal("500", Ui.Get<UITextBox>(form, "LimitResults").Text);
             Ui.Click(start);
 
             Assert.False(Ui.Get<AppSession>(form, "Session").IsProcessing);
