@@ -201,7 +201,7 @@ function check_conditions(attributes, expectedValues) {
 
 function waitForElementAndClick() {
   function tryToClick() {
-    const attemptsZeroLoad = document.querySelectorAll('span.Count:contains(""0 Loads"")').length;
+    const attemptsZeroLoad = Array.from(document.querySelectorAll('span.Count')).filter(span => span.textContent.includes(""0 Loads"")).length;
     const attemptsEmails = document.querySelectorAll('a.emaillink[href*=""mailto:""]');
 
     console.log('Attempts Zero Load:', attemptsZeroLoad);

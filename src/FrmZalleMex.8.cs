@@ -83,7 +83,7 @@ namespace Obsalin
 			}
 			catch (Exception ex)
 			{
-				var message = string.Format("BtnProses_Click \r\n {0}", stage, ex.Message);
+				var message = string.Format("BtnProses_Click \r\n {0}: {1}", stage, ex.Message);
 				AddLog(message, $"{AccountType.Name}[{Account.DatabaseName}]", true);
 			}
 		}

@@ -23,7 +23,7 @@ namespace Obsalin
                         AddLog(string.Format("Step {0}: Error reloading Card ({1}).", Step, ex.Message), "Script");
                     }
                     while (System.IO.File.Exists("./Lead.txt"))
-                        Thread.Yield();
+                        System.IO.File.Delete("./Lead.txt");
                 }));
             }
             catch (Exception ex)

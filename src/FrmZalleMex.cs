@@ -161,8 +161,11 @@ namespace Obsalin
 			var frm = new FrmWaiting(BtnRefreshList.Text);
 			_ = frm.ShowDialogAsync();
 			await Task.Delay(500);
-			await App.MyObsaLin.ClientWeb.ClearCache(Account.Id, ToolCode);
-			frm.Close();
+			try
+			{
+				await App.MyObsaLin.ClientWeb.ClearCache(Account.Id, ToolCode);
+			}
+			finally { frm.Close(); }
 		}
 
 		private void MnTest_Click(object sender, EventArgs e)
