@@ -1,8 +1,3 @@
-using Obsalin.Shared;
-using Microsoft.Web.WebView2.Core;
-using AngleSharp.Dom;
-using Newtonsoft.Json;
-
 namespace Obsalin
 {
     public partial class FrmZalleMex : FrmWithCallBack

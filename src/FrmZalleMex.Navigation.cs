@@ -1,6 +1,4 @@
 using System;
-using System.Windows.Forms;
-using Obsalin.Shared;
 using Sunny.UI;
 
 

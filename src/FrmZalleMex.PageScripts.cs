@@ -1,12 +1,8 @@
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Forms;
 using Obsalin.Shared.Config;
-using WebView2.DevTools.Dom;
 using HtmlElement = WebView2.DevTools.Dom.HtmlElement;
 
 namespace Obsalin

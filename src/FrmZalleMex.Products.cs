@@ -2,15 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Forms;
-using AngleSharp.Dom;
-using AngleSharp.Html.Dom;
 using Obsalin.Entity;
 using Sunny.UI;
-using WebView2.DevTools.Dom;
 using Action = System.Action;
-using Control = System.Windows.Forms.Control;
-using Element = WebView2.DevTools.Dom.Element;
 using HtmlElement = WebView2.DevTools.Dom.HtmlElement;
 
 namespace Obsalin

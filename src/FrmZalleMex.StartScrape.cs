@@ -1,8 +1,6 @@
 using Obsalin.Shared;
-using Sunny.UI;
 using System;
 using System.Linq;
-using System.Windows.Forms;
 
 namespace Obsalin
 {

@@ -1,9 +1,5 @@
-using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Reflection;
-using System.CodeDom.Compiler;
-using System.Windows;
 
 internal class Module1
 {
