@@ -14,8 +14,8 @@ namespace Obsalin
                 await SetDataList(false);
 
                 errorStep = 2;
-                var totalCount = 10000;
-                for (var pageIndex = 0; pageIndex < totalCount / 100; pageIndex++)
+                var timeoutMs = 10000;
+                for (var attempt = 0; attempt < timeoutMs / 100; attempt++)
                 {
                     if (Browser != null)
                     {

@@ -55,7 +55,7 @@ partial class FrmZalleMexSetting
 		Tab1.BringToFront();
 		ClientSize = new Size(480, 440);
 
-		Load += FrmInstagramSetting_Load;
+		Load += FrmZalleMexSetting_Load;
 		btnOK.Click += btnOK_Click;
 		BtnReset.Click += BtnReset_Click;
 		IsSaveOnlyHasPhone.CheckedChanged += IsSaveOnlyHasPhone_CheckedChanged;

@@ -72,7 +72,7 @@ public partial class FrmZalleMexSetting : UIEditForm
 		}
 	}
 
-	private void FrmInstagramSetting_Load(object sender, EventArgs e)
+	private void FrmZalleMexSetting_Load(object sender, EventArgs e)
 	{
 		SetCfg(Session.Cfg);
 		SdhInit = true;
@@ -92,14 +92,14 @@ public partial class FrmZalleMexSetting : UIEditForm
 
 	private void btnOK_Click(object sender, EventArgs e)
 	{
-		int num = 0;
+		int step = 0;
 		try
 		{
-			num = 1;
+			step = 1;
 			Session.Cfg.PhoneFormat = PhoneFormat.Text;
 			Session.Cfg.FilterPhoneInitial = FilterPhoneInitial.Text;
 
-			num = 2;
+			step = 2;
 
 			if(IntervalListMin.Text == "")
             {
@@ -136,7 +136,7 @@ public partial class FrmZalleMexSetting : UIEditForm
 
 
 
-			num = 3;
+			step = 3;
 			// Every interval is converted before any is saved, so one that is not a number saves none.
 			foreach (var box in new[] { IntervalListMin, IntervalListMax, IntervalNextPageMin, IntervalNextPageMax, IntervalDetailMin, IntervalDetailMax })
 				Convert.ToInt32(box.Text);
@@ -152,7 +152,7 @@ public partial class FrmZalleMexSetting : UIEditForm
 		}
 		catch (Exception ex)
 		{
-			App.Debug($"{num}: " + ex.Message, "App.LoadConfig");
+			App.Debug($"{step}: " + ex.Message, "App.LoadConfig");
 			DialogResult = DialogResult.None;
 			ShowWarningDialog(ex.Message);
 		}
@@ -204,25 +204,24 @@ public partial class FrmZalleMexSetting : UIEditForm
 
 	public void SetFilterPhoneInitial()
 	{
-		string text = "";
+		string info = "";
 		try
 		{
 			FilterPhoneInitial.Text = FilterPhoneInitial.Text.Replace(" ", "");
 			Session.Cfg.FilterPhoneInitial = FilterPhoneInitial.Text;
 			if (!string.IsNullOrEmpty(PhoneFormat.Text) && !string.IsNullOrEmpty(FilterPhoneInitial.Text))
 			{
-				string between = StringHelper.GetBetween(PhoneFormat.Text, "{{", "}}");
+				string countryCode = StringHelper.GetBetween(PhoneFormat.Text, "{{", "}}");
 				if (!string.IsNullOrEmpty(FilterPhoneInitial.Text))
 				{
-					string[] array = FilterPhoneInitial.Text.Split(',');
+					string[] initials = FilterPhoneInitial.Text.Split(',');
 					List<string> list = new List<string>();
-					string[] array2 = array;
-					foreach (string text2 in array2)
+					foreach (string initial in initials)
 					{
-						list.Add(between + text2 + "@x");
+						list.Add(countryCode + initial + "@x");
 					}
 
-					text = string.Join(",", list);
+					info = string.Join(",", list);
 				}
 			}
 		}
@@ -231,7 +230,7 @@ public partial class FrmZalleMexSetting : UIEditForm
 			App.Debug(ex.Message, "App.SetFilterPhoneInitial");
 		}
 
-		FilterPhoneInitialInfo.Text = text + " " + BaseConfig<CT>.Current.PhoneInitial;
+		FilterPhoneInitialInfo.Text = info + " " + BaseConfig<CT>.Current.PhoneInitial;
 	}
 
 	protected override void Dispose(bool disposing)
