@@ -65,7 +65,7 @@ namespace Obsalin
             // 500 ms it scrolls each ready recycle scroller, unless that page has the scrolling
             // class. At 2000 ms it returns to the page element. With no page_ elements, it does
             // nothing.
-            string buyurl = @"
+            string script = @"
                 var INTERVAL = 10000;
                 var TIMEOUT = 5000;
                 var startTime = new Date();
@@ -141,9 +141,9 @@ namespace Obsalin
             {
                 // The call returns once the script's top-level code finishes. The timers at 0, 500
                 // and 2000 ms fire afterwards, so completion here does not mean scrolling is done.
-                await Browser.WebView.CoreWebView2.ExecuteScriptAsync(buyurl);
+                await Browser.WebView.CoreWebView2.ExecuteScriptAsync(script);
             }
-            catch(Exception E){ Log.AddData("Error scroll.", E.Message); }
+            catch(Exception ex){ Log.AddData("Error scroll.", ex.Message); }
         }
 
         public async Task<List<HtmlElement>> GetList()
@@ -152,24 +152,22 @@ namespace Obsalin
             // are caught and logged inside ScrollAndNextPage.
             ScrollAndNextPage();
             await Task.Delay(Configs.General.RandomDelay());
-            // Both bounds are 80000. The label shows i / 1000 with integer division, so 80000 ms
+            // Both bounds are 80000. The label shows delay / 1000 with integer division, so 80000 ms
             // reads as 80s.
-            int i = Configs.General.RandomDelay(80000, 80000);
+            int delay = Configs.General.RandomDelay(80000, 80000);
             // The label is set once and does not tick down during the delay.
-            ShowWaiting(i / 1000);
-            await Task.Delay(i);
+            ShowWaiting(delay / 1000);
+            await Task.Delay(delay);
             // This sets the button directly, without Invoke. It relies on the await resuming on
             // the UI thread, which holds when GetList is started from a form event.
             BtnContinue.Visible = false;
 
-            HtmlElement divs;
-
             // This takes only the first div in the document, and the list holds its direct child
-            // nodes, not every div. If the page has no div, divs is null and ChildNodes throws.
-            divs = await Driver.QuerySelectorAsync("div");
+            // nodes, not every div. If the page has no div, firstDiv is null and ChildNodes throws.
+            HtmlElement firstDiv = await Driver.QuerySelectorAsync("div");
 
 
-            return divs.ChildNodes.ToList();
+            return firstDiv.ChildNodes.ToList();
             
         }
 
@@ -180,7 +178,7 @@ namespace Obsalin
             // The script checks the page and clicks the further-contacts link only when the page
             // is ready and shows no mail links. If the first marker div is present, it reloads the
             // page instead.
-            string buyurl = @"
+            string script = @"
                 var INTERVAL = 10000;
 var TIMEOUT = 5000;
 var startTime = new Date();
@@ -272,7 +270,7 @@ waitForElementAndClick();
             // The script's timing allows at most two attempts. The first attempt schedules a retry
             // because about 0 ms < TIMEOUT (5000). The retry runs after INTERVAL (10000), when the
             // elapsed time is already over 5000, so it stops there.
-            await Browser.WebView.CoreWebView2.ExecuteScriptAsync(buyurl);
+            await Browser.WebView.CoreWebView2.ExecuteScriptAsync(script);
         }
 
         protected override void Dispose(bool disposing)

@@ -97,7 +97,7 @@ namespace Obsalin
 			else
 			{
 				StopScrape();
-				AddLog(Sunny.UI.BaseConfig<ConfigSettings>.Current.StopByUser, "顶顑顙顐", true);
+				AddLog(BaseConfig<ConfigSettings>.Current.StopByUser, "顶顑顙顐", true);
 			}
 		}
 
@@ -110,7 +110,7 @@ namespace Obsalin
 		{
 			if (Session.IsProcessing) return;
 			using var frm = new FrmList(this);
-			frm.Text = Text + " - " + Sunny.UI.BaseConfig<ConfigSettings>.Current.AddList;
+			frm.Text = Text + " - " + BaseConfig<ConfigSettings>.Current.AddList;
 			if (frm.ShowDialog() == DialogResult.OK && frm.IsDataChanged)
 			{
 				Category.IntString = frm.CatId;
@@ -267,8 +267,7 @@ namespace Obsalin
 			try
 			{
 				step = "1";
-				var path = new[] { App.PathSessions, Account.Code, "ᐁ", Account.Id, "₎" };
-				string session = string.Concat(path);
+				string session = string.Concat(App.PathSessions, Account.Code, "ᐁ", Account.Id, "₎");
 				string categoryId = GetCategoryId(Session.Category);
 				string countryId = GetCountryId(Session.Country);
 				countryId = countryId.SplitFirst("軙", false);

@@ -13,10 +13,9 @@ internal class Module1
 			return null;
 		}
 		StringBuilder result = new StringBuilder();
-		string source = text;
-		for (int index = 0; index < source.Length; index++)
+		for (int index = 0; index < text.Length; index++)
 		{
-			char current = source[index];
+			char current = text[index];
 			// XOR with the same key reverses itself; the cast keeps the low 16 bits.
 			result.Append((char)(current ^ key));
 		}
