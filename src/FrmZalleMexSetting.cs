@@ -10,7 +10,7 @@ public partial class FrmZalleMexSetting : UIEditForm
 {
     private AppSession Session;
 
-    private bool SdhInit = false;
+    private bool IsLoaded = false;
 
     private IContainer components = null;
     private UITabControl Tab1;
@@ -66,7 +66,7 @@ public partial class FrmZalleMexSetting : UIEditForm
 	private void PhoneFormat_SelectedIndexChanged(object sender, EventArgs e)
 	{
 		Session.Cfg.PhoneFormat = PhoneFormat.Text;
-		if (SdhInit)
+		if (IsLoaded)
 		{
 			SetFilterPhoneInitial();
 		}
@@ -75,7 +75,7 @@ public partial class FrmZalleMexSetting : UIEditForm
 	private void FrmZalleMexSetting_Load(object sender, EventArgs e)
 	{
 		SetCfg(Session.Cfg);
-		SdhInit = true;
+		IsLoaded = true;
 		SetFilterPhoneInitial();
 	}
 
@@ -160,7 +160,7 @@ public partial class FrmZalleMexSetting : UIEditForm
 
 	private void FilterPhoneInitial_TextChanged(object sender, EventArgs e)
 	{
-		if (SdhInit)
+		if (IsLoaded)
 		{
 			SetFilterPhoneInitial();
 		}
